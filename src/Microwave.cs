@@ -170,6 +170,8 @@ public class Microwave : MonoBehaviour
       earth += si.earthValue;
       water += si.waterValue;
       fire += si.fireValue;
+      // Off the plate first: a destroyed item stays a child until the frame ends.
+      plateStuff[i].transform.parent = null;
       Destroy(plateStuff[i]);
     }
     // Total magnitude of the mix; with handicap 4, each point adds 2.5% to the chance of
