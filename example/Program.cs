@@ -181,7 +181,7 @@ public static class Play
   /// <summary>
   /// The items on the table and the plate, each named as the commands take it.
   /// </summary>
-  static List<StuffItem> Items()
+  public static List<StuffItem> Items()
   {
     List<StuffItem> items = Engine.Active(Engine.roots).Select(g => g.GetComponent<StuffItem>()).Where(s => s != null).ToList();
     foreach (StuffItem item in items.Where(s => s.gameObject.name.EndsWith("(Clone)")))

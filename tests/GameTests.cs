@@ -37,7 +37,7 @@ public class GameTests
       Play.Find(id).GetComponent<ListItem>().amount = 5;
       Play.Click(id);
     }
-    foreach (StuffItem item in Engine.Active(Engine.roots).Select(g => g.GetComponent<StuffItem>()).Where(s => s != null).ToList())
+    foreach (StuffItem item in Play.Items())
     {
       Play.Drag(item.gameObject.name, "microwave");
     }
@@ -238,7 +238,7 @@ public class GameTests
   public void CandleFlickersInBoundsExplosionLightFadesAndSpritesSortByHeight()
   {
     GameLogic gameLogic = Game();
-    GameObject candle = Engine.Active(Engine.roots).First(g => g.name == "Candle");
+    GameObject candle = Play.Find("Candle");
     candle.transform.position = new Vector3(0, 1.5f, 0);
     Explosion explosion = gameLogic.microwave.explosion;
     explosion.Play();
