@@ -33,13 +33,10 @@ public class StuffItem : MonoBehaviour
     gl = transform.Find("/GameLogic").GetComponent<GameLogic>();
     mw = transform.Find("/Microwave").GetComponent<Microwave>();
     mr = this.gameObject.GetComponent<MeshRenderer>();
-    Vector3 tempV = Input.mousePosition;
-    tempV.z = -20;
-    tempV = Camera.main.ScreenToWorldPoint(tempV);
-    Vector3 tempV2 = transform.Find("/CenterOfTable").transform.position;
+    Vector3 tableCenter = transform.Find("/CenterOfTable").transform.position;
     // Integer Range excludes the upper bound, so the item lands -4..4 and -1..1 from the table
     // center.
-    this.gameObject.transform.position = new Vector3(tempV2.x + Random.Range(-4, 5), tempV2.y + Random.Range(-1, 2), -20);
+    this.gameObject.transform.position = new Vector3(tableCenter.x + Random.Range(-4, 5), tableCenter.y + Random.Range(-1, 2), -20);
     myBasePos = this.gameObject.transform.position;
     iAmActive = false;
   }
@@ -84,8 +81,8 @@ public class StuffItem : MonoBehaviour
         // Items dropped into a running microwave go back to a random place on the table.
         if(mw.isRunning)
         {
-          Vector3 tempV2 = transform.Find("/CenterOfTable").transform.position;
-          this.gameObject.transform.position = new Vector3(tempV2.x + Random.Range(-4, 5), tempV2.y + Random.Range(-1, 2), -20);
+          Vector3 tableCenter = transform.Find("/CenterOfTable").transform.position;
+          this.gameObject.transform.position = new Vector3(tableCenter.x + Random.Range(-4, 5), tableCenter.y + Random.Range(-1, 2), -20);
           iAmActive = false;
           gl.mouseIsBusy = false;
         }
